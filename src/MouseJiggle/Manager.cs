@@ -56,7 +56,7 @@ namespace MouseJiggle
             }
             form.FormClosed += (sender, e) => timer.Dispose();
 
-            // Before Application.Run the window waits for the message loop to be drawn.
+            // Shown before Application.Run, the window is drawn once the message loop runs.
             form.Show();
             timer.Start();
         }
