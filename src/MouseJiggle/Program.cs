@@ -272,6 +272,8 @@ namespace MouseJiggle
             frmAbout about = new frmAbout();
             // ShowDialog blocks until the About box is closed.
             about.ShowDialog();
+            // A closed modal form is only hidden, so it is disposed here.
+            about.Dispose();
         }
 
 

@@ -116,7 +116,7 @@ namespace MouseJiggle.Tests
         }
 
         [Fact]
-        public void DoubleClickOnIcon_OpensAbout()
+        public void DoubleClickOnIcon_OpensAboutAndDisposesItOnClose()
         {
             InFreshProgram(() =>
             {
@@ -125,7 +125,7 @@ namespace MouseJiggle.Tests
                     () => typeof(NotifyIcon).GetMethod("OnDoubleClick", Hidden).Invoke(Icon(), new object[] { EventArgs.Empty }),
                     () => (about = Application.OpenForms.OfType<frmAbout>().Single()).Close(),
                     () => Item("exit").PerformClick());
-                Assert.NotNull(about);
+                Assert.True(about.IsDisposed);
             });
         }
 
