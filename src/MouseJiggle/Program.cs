@@ -163,7 +163,7 @@ namespace MouseJiggle
 
             // Display tray icon
             icn.Visible = true;
-            icn.Icon = System.Drawing.Icon.ExtractAssociatedIcon(System.Reflection.Assembly.GetExecutingAssembly().Location); ; 
+            icn.Icon = System.Drawing.Icon.ExtractAssociatedIcon(System.Reflection.Assembly.GetExecutingAssembly().Location);
             icn.BalloonTipIcon = ToolTipIcon.Info;
             notify.Alert("Hi, I am here in the taskbar in case you need me!", "MouseJiggle", NotificationType.Custom, Color.Black, Properties.Resources.mouse);
 
